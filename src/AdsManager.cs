@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AdsManager : DLSingleton<AdsManager>
+{
+    public GameObject ufo;
+
+    public void DestroyUFO()
+    {
+        Destroy(ufo);
+    }
+}

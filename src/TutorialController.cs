@@ -1,0 +1,4 @@
+public class TutorialController : DLSingleton<TutorialController>
+{
+    public bool IsTutorialEnabled = true;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UICamera : DLSingleton<UICamera>
+{
+    public Camera uiCamera;
+}
