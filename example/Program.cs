@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 
 GameScene scene = GameScene.Build();
 OfflineManager offline = scene.OfflineManager;
-// A returning player's saved data: the tutorial and the cube-selling lesson are done.
+// A returning player: the tutorial and the cube-selling lesson are done.
 SaveData.TUTORIAL_PHASE.VALUE = 700;
 SaveData.CUBE_SELLING_PASSED.VALUE = true;
 
@@ -51,6 +51,9 @@ scene.Umeng.FailLevel(1);
 scene.Umeng.FinishLevel(1);
 scene.Umeng.SetUserMaxLevel(2);
 UmengSDKController.AdsEvent(UmengSDKController.ADS_FINISHED, "ufo");
+
+BridgeResult result = BridgeResult.FromJson(@"{""status"":200,""errMsg"":""ok""}");
+WriteLine($"== Bridge: status {result.status}, errMsg {result.errMsg}; \"\" gives null {BridgeResult.FromJson("") == null}");
 
 scene.Loader.UnloadLevel();
 WriteLine($"== Unloaded: objects left {Object.FindObjectsOfType<Transform>(true).Length}");

@@ -7,8 +7,6 @@ public static class DLEvents
 
 public static class DLUtils
 {
-    static readonly string[] units = { "K", "M", "B" };
-
     // 999 stays as it is; 1500 with 2 decimals gives "1.50K".
     public static string ConvertIntToString(uint value, int decimals)
     {
@@ -18,11 +16,11 @@ public static class DLUtils
         }
         double shown = value;
         int unit = -1;
-        while (shown >= 1000 && unit < units.Length - 1)
+        while (shown >= 1000)
         {
             shown /= 1000;
             unit++;
         }
-        return shown.ToString("F" + decimals, CultureInfo.InvariantCulture) + units[unit];
+        return shown.ToString("F" + decimals, CultureInfo.InvariantCulture) + "KMB"[unit];
     }
 }
