@@ -126,7 +126,8 @@ public class GameScene
         return ui;
     }
 
-    // A hidden window; a pausing one has its private fields filled as Unity's loader fills them.
+    // A hidden window; a pausing one has its private fields filled as Unity's loader fills them,
+    // its window name left blank.
     UIElement Window(string name, float backgroundStrength = 0, bool hideBuyCubeButton = false)
     {
         UIElement window = Ui<UIElement>(name, canvas, 540, 960, 900, 1200);
@@ -136,7 +137,7 @@ public class GameScene
         {
             PauseGameWhenOpenWindow pausing = window.gameObject.AddComponent<PauseGameWhenOpenWindow>();
             void Set(string field, object value) => typeof(PauseGameWhenOpenWindow).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(pausing, value);
-            Set("windowName", name);
+            Set("windowName", "");
             Set("hideBuyCubeButton", hideBuyCubeButton);
             Set("backgroundStrength", backgroundStrength);
         }

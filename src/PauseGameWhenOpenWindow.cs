@@ -24,14 +24,14 @@ public class PauseGameWhenOpenWindow : MonoBehaviour
     string GetWindowName()
     {
         //if window name not set ,use element  name.
-        if (windowName != null)
+        if (!string.IsNullOrEmpty(windowName))
             return windowName;
         else
         {
             var element = this.GetComponent<UIElement>();
             if (element != null)
             {
-                if (element.elementName != null)
+                if (!string.IsNullOrEmpty(element.elementName))
                     return element.elementName;
             }
         }
@@ -78,9 +78,9 @@ public class PauseGameWhenOpenWindow : MonoBehaviour
             GameSettings.GAME_PAUSED_UI = true;
         }
         // Messages go out in this order: panel-will-open, panel-opened, panel-will-close,
-        // panel-closed. Each is sent only when windowName is set, and none requires a listener.
-        if (windowName != null)
-            Messenger<string, GameObject>.Broadcast("panel-will-open", windowName, this.gameObject, MessengerMode.DONT_REQUIRE_LISTENER);
+        // panel-closed. Each is sent only when GetWindowName finds a name, and none requires a listener.
+        if (GetWindowName() != null)
+            Messenger<string, GameObject>.Broadcast("panel-will-open", GetWindowName(), this.gameObject, MessengerMode.DONT_REQUIRE_LISTENER);
     }
 
     private void OnOutAnimationsStart_listener()
@@ -95,18 +95,18 @@ public class PauseGameWhenOpenWindow : MonoBehaviour
             Messenger<bool>.Broadcast(DLEvents.UI_SWITCH_BUY_CUBE_BUTTON, true);
         }
 
-        if (windowName != null)
-            Messenger<string, GameObject>.Broadcast("panel-will-close", windowName, this.gameObject, MessengerMode.DONT_REQUIRE_LISTENER);
+        if (GetWindowName() != null)
+            Messenger<string, GameObject>.Broadcast("panel-will-close", GetWindowName(), this.gameObject, MessengerMode.DONT_REQUIRE_LISTENER);
     }
     private void OnInAnimationsFinish()
     {
-        if (windowName != null)
-            Messenger<string, GameObject>.Broadcast("panel-opened", windowName, this.gameObject, MessengerMode.DONT_REQUIRE_LISTENER);
+        if (GetWindowName() != null)
+            Messenger<string, GameObject>.Broadcast("panel-opened", GetWindowName(), this.gameObject, MessengerMode.DONT_REQUIRE_LISTENER);
     }
 
     private void OnOutAnimationsFinish()
     {
-        if (windowName != null)
-            Messenger<string, GameObject>.Broadcast("panel-closed", windowName, this.gameObject, MessengerMode.DONT_REQUIRE_LISTENER);
+        if (GetWindowName() != null)
+            Messenger<string, GameObject>.Broadcast("panel-closed", GetWindowName(), this.gameObject, MessengerMode.DONT_REQUIRE_LISTENER);
     }
 }

@@ -24,7 +24,7 @@ public class GameTests
         Messenger.AddListener("ui-offline-checkdone", () => said.Add("checkdone"));
         foreach (string name in panelEvents)
         {
-            Messenger<string, GameObject>.AddListener(name, (window, obj) => said.Add(name));
+            Messenger<string, GameObject>.AddListener(name, (window, obj) => said.Add(window == obj.name ? name : window));
         }
         Messenger<Cube, int>.AddListener("cube-picked", (cube, value) => said.Add(cube.gameObject.name));
         Messenger<string, int>.AddListener("game-event-0", (name, count) => said.Add(name + count));
