@@ -47,7 +47,7 @@ public class PlayerController : DLSingleton<PlayerController>
     private void OnSpeedSliderValueChanged(float value)
     {
         // Slider value is divided by 5, e.g. 5 gives 1.0 and 10 gives 2.0.
-        GameSettings.baseTimeScale = value * 1.0f / 5;
+        GameSettings.baseTimeScale = value / 5;
         Time.timeScale = GameSettings.baseTimeScale;
     }
 
@@ -257,7 +257,7 @@ public class PlayerController : DLSingleton<PlayerController>
                 foreach(Touch t in Input.touches)
                 {
                     //限制触摸UI后，点击无效
-                    if ((IsPointerOverGameObject()))
+                    if (IsPointerOverGameObject())
                         return true;
                 }
             }

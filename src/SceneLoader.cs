@@ -17,7 +17,7 @@ public class SceneLoader : MonoBehaviour
         GameSettings.baseTimeScale = 1.0f;
         DOTween.SetTweensCapacity(280, 80);
         Application.targetFrameRate = 60;
-        Time.timeScale = 1.0f * GameSettings.baseTimeScale;
+        Time.timeScale = GameSettings.baseTimeScale;
         appVersionLabel.text = "v " + Application.version;
         bar.SetValueCurrent(0);
     }
