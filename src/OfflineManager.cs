@@ -277,7 +277,7 @@ public class OfflineManager : DLSingleton<OfflineManager>
         else
         {
             uint count = totalValue / num;
-            return (uint)UnityEngine.Random.Range(1, (float)(count + (UInt32)(count / 2)));
+            return (uint)UnityEngine.Random.Range(1, (float)(count + count / 2));
         }
     }
 }
