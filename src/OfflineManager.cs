@@ -190,13 +190,13 @@ public class OfflineManager : DLSingleton<OfflineManager>
         Debug.Log("DLAC +++++ AD PlayFinished: DoubleCoin");
         // The button is re-enabled only when a new payout is computed, so one payout doubles once.
         doubleCoinButton.interactable = false;
-        uint tmpValue = coinAmountValue, tmpValue2 = cubeAmountValue;
+        uint shownCoins = coinAmountValue, shownCubes = cubeAmountValue;
         coinAmountValue *= 2;
         cubeAmountValue *= 2;
         // Counts up from the old to the doubled amount over 2 s, e.g. 1500 to 3000, ignoring the
         // time scale.
-        DOTween.To(() => tmpValue, x => tmpValue = x, coinAmountValue, 2f).SetUpdate(true).SetEase(Ease.OutSine).OnUpdate(() => this.coinAmountText.text = DLUtils.ConvertIntToString(tmpValue, 2));
-        DOTween.To(() => tmpValue2, x => tmpValue2 = x, cubeAmountValue, 2f).SetUpdate(true).SetEase(Ease.OutSine).OnUpdate(() => this.cubeAmountText.text = "x" + DLUtils.ConvertIntToString(tmpValue2, 2));
+        DOTween.To(() => shownCoins, x => shownCoins = x, coinAmountValue, 2f).SetUpdate(true).SetEase(Ease.OutSine).OnUpdate(() => this.coinAmountText.text = DLUtils.ConvertIntToString(shownCoins, 2));
+        DOTween.To(() => shownCubes, x => shownCubes = x, cubeAmountValue, 2f).SetUpdate(true).SetEase(Ease.OutSine).OnUpdate(() => this.cubeAmountText.text = "x" + DLUtils.ConvertIntToString(shownCubes, 2));
     }
 
     private void OnClickCloseButton()
